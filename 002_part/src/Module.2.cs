@@ -1,3 +1,5 @@
+using System;
+using System.Text;
 using System.Windows.Forms;
 using System.Threading;
 
@@ -37,6 +39,49 @@ unsafe partial class Module {
 		}
 	}
 
+	public static unsafe void gz(LoadedGameMemorySource* source) {
+		CloseHandle((void*)(*(int*)((byte*)source + 8u)));
+	}
+
+	/// <summary>
+	/// Stores the id of the process whose exe file is gta_sa.exe at offset 4, or 0 when there is none.
+	/// </summary>
+	public static unsafe void ha(LoadedGameMemorySource* source) {
+		tagPROCESSENTRY32 entry;
+		void* snapshot;
+		*(int*)((byte*)source + 4u) = 0;
+		// 2 is TH32CS_SNAPPROCESS. The entry's size field is its first dword.
+		snapshot = CreateToolhelp32Snapshot(2u, 0u);
+		*(int*)(&entry) = 296;
+		fixed(byte* exeName = Encoding.ASCII.GetBytes("gta_sa.exe\0")) {
+			for(int more = Process32First(snapshot, &entry); more!=0; more = Process32Next(snapshot, &entry)) {
+				if(_mbsicmp((byte*)&entry + 36u, exeName)==0) {
+					*(int*)((byte*)source + 4u) = *(int*)((byte*)&entry + 8u);
+					break;
+				}
+			}
+		}
+		CloseHandle(snapshot);
+	}
+
+	/// <summary>
+	/// Reads the global variable space, whose size is the script header's jump target. The count at
+	/// offset 12 is the number of bytes actually read; hh and hk do the same with offsets 16 and 20.
+	/// </summary>
+	public static unsafe void* hc(LoadedGameMemorySource* source) {
+		uint size = (uint)(*(int*)((byte*)source + 31u));
+		void* buffer = malloc(size);
+		uint read = 0u;
+		ReadProcessMemory((void*)(*(int*)((byte*)source + 8u)), (void*)0xA49960u, buffer, size, &read);
+		*(int*)((byte*)source + 12u) = (int)read;
+		if(read==0u) {
+			*(int*)((byte*)source + 24u) = (int)GetLastError();
+			free(buffer);
+			return null;
+		}
+		return buffer;
+	}
+
 	public static unsafe uint hd(LoadedGameMemorySource* source) {
 		return (uint)(*(int*)((byte*)source + 12u));
 	}
@@ -51,10 +96,37 @@ unsafe partial class Module {
 		}
 	}
 
+	/// <summary>
+	/// Reads the 82 float stats and then the 223 int stats into one buffer, in the save's order.
+	/// </summary>
+	public static unsafe void* hf(LoadedGameMemorySource* source) {
+		void* process = (void*)(*(int*)((byte*)source + 8u));
+		byte* buffer = (byte*)malloc(1220u);
+		if(ReadProcessMemory(process, (void*)0xB79380u, buffer, 328u, null)==0||ReadProcessMemory(process, (void*)0xB79000u, buffer + 328, 892u, null)==0) {
+			*(int*)((byte*)source + 24u) = (int)GetLastError();
+			free(buffer);
+			return null;
+		}
+		return buffer;
+	}
+
 	public static unsafe void hg(LoadedGameMemorySource* source, void* buffer) {
 		if(buffer!=null) {
 			free(buffer);
 		}
+	}
+
+	public static unsafe void* hh(LoadedGameMemorySource* source) {
+		void* buffer = malloc(400u);
+		uint read = 0u;
+		ReadProcessMemory((void*)(*(int*)((byte*)source + 8u)), (void*)0xB7CD98u, buffer, 400u, &read);
+		*(int*)((byte*)source + 16u) = (int)read;
+		if(read==0u) {
+			*(int*)((byte*)source + 24u) = (int)GetLastError();
+			free(buffer);
+			return null;
+		}
+		return buffer;
 	}
 
 	public static unsafe uint hi(LoadedGameMemorySource* source) {
@@ -68,6 +140,19 @@ unsafe partial class Module {
 		}
 	}
 
+	public static unsafe void* hk(LoadedGameMemorySource* source) {
+		void* buffer = malloc(16000u);
+		uint read = 0u;
+		ReadProcessMemory((void*)(*(int*)((byte*)source + 8u)), (void*)0xC27AD0u, buffer, 16000u, &read);
+		*(int*)((byte*)source + 20u) = (int)read;
+		if(read==0u) {
+			*(int*)((byte*)source + 24u) = (int)GetLastError();
+			free(buffer);
+			return null;
+		}
+		return buffer;
+	}
+
 	public static unsafe uint hl(LoadedGameMemorySource* source) {
 		return (uint)(*(int*)((byte*)source + 20u));
 	}
@@ -79,10 +164,30 @@ unsafe partial class Module {
 		}
 	}
 
+	public static unsafe void* hn(LoadedGameMemorySource* source) {
+		void* buffer = malloc(19840u);
+		if(ReadProcessMemory((void*)(*(int*)((byte*)source + 8u)), (void*)0x9788C0u, buffer, 19840u, null)==0) {
+			*(int*)((byte*)source + 24u) = (int)GetLastError();
+			free(buffer);
+			return null;
+		}
+		return buffer;
+	}
+
 	public static unsafe void ho(LoadedGameMemorySource* source, void* buffer) {
 		if(buffer!=null) {
 			free(buffer);
 		}
+	}
+
+	public static unsafe void* hp(LoadedGameMemorySource* source) {
+		void* buffer = malloc(7000u);
+		if(ReadProcessMemory((void*)(*(int*)((byte*)source + 8u)), (void*)0xBA86F0u, buffer, 7000u, null)==0) {
+			*(int*)((byte*)source + 24u) = (int)GetLastError();
+			free(buffer);
+			return null;
+		}
+		return buffer;
 	}
 
 	public static unsafe void hq(LoadedGameMemorySource* source, void* buffer) {
@@ -91,10 +196,17 @@ unsafe partial class Module {
 		}
 	}
 
+	[STAThread]
+	public static void Main() {
+		WinMain(null, null, null, 10);
+	}
+
 	public static unsafe int WinMain(HINSTANCE__* hInstance, HINSTANCE__* hPrevInstance, sbyte* lpCmdLine, int nCmdShow) {
 		// Windows Forms needs a single-threaded apartment, so this must be set before any form is
 		// created.
-		Thread.CurrentThread.ApartmentState = ApartmentState.STA;
+		if(Thread.CurrentThread.ApartmentState!=ApartmentState.STA) {
+			Thread.CurrentThread.ApartmentState = ApartmentState.STA;
+		}
 		Application.Run(new sama.SAMAMainForm());
 		return 0;
 	}
@@ -147,6 +259,34 @@ unsafe partial class Module {
 		}
 	}
 
+	public static unsafe void hu(SavefileMemorySource* source) {
+		UnmapViewOfFile((void*)(*(int*)((byte*)source + 4u)));
+		*(int*)((byte*)source + 4u) = 0;
+	}
+
+	/// <summary>
+	/// Block 1 holds a dword count and then the global variable space; the count goes to offset 12.
+	/// Errors as in hy.
+	/// </summary>
+	public static unsafe void* hv(SavefileMemorySource* source) {
+		uint offset;
+		uint baseAddress;
+		uint size;
+		baseAddress = (uint)(*(int*)((byte*)source + 4u));
+		if(baseAddress==0u) {
+			*(int*)((byte*)source + 24u) = 1;
+			return null;
+		}
+		offset = (uint)(*(int*)((byte*)source + 40u));
+		size = (uint)(*(int*)((byte*)source + 8u));
+		if(offset!=0xFFFFFFFF&&offset+9u<=size&&offset+9u+*(uint*)(offset+baseAddress+5u)<=size) {
+			*(int*)((byte*)source + 12u) = *(int*)(offset+baseAddress+5u);
+			return (void*)(offset+baseAddress+9u);
+		}
+		*(int*)((byte*)source + 24u) = 2;
+		return null;
+	}
+
 	public static unsafe uint hw(SavefileMemorySource* source) {
 		return (uint)(*(int*)((byte*)source + 12u));
 	}
@@ -186,12 +326,56 @@ unsafe partial class Module {
 	public static unsafe void hz(SavefileMemorySource* source, void* buffer) {
 	}
 
+	/// <summary>
+	/// Block 15 runs up to the next tag; its length goes to offset 16. Errors as in hy.
+	/// </summary>
+	public static unsafe void* ia(SavefileMemorySource* source) {
+		uint offset;
+		uint next;
+		uint baseAddress;
+		baseAddress = (uint)(*(int*)((byte*)source + 4u));
+		if(baseAddress==0u) {
+			*(int*)((byte*)source + 24u) = 1;
+			return null;
+		}
+		offset = (uint)(*(int*)((byte*)source + 96u));
+		next = (uint)(*(int*)((byte*)source + 100u));
+		if(offset!=0xFFFFFFFF&&next!=0xFFFFFFFF) {
+			*(int*)((byte*)source + 16u) = (int)(next-offset-5u);
+			return (void*)(offset+baseAddress+5u);
+		}
+		*(int*)((byte*)source + 24u) = 2;
+		return null;
+	}
+
 	public static unsafe uint ib(SavefileMemorySource* source) {
 		return (uint)(*(int*)((byte*)source + 16u));
 	}
 
 	public static unsafe void ic(SavefileMemorySource* source, void* buffer) {
 		*(int*)((byte*)source + 16u) = 0;
+	}
+
+	/// <summary>
+	/// Block 12 runs up to the next tag; its length goes to offset 20. Errors as in hy.
+	/// </summary>
+	public static unsafe void* id(SavefileMemorySource* source) {
+		uint offset;
+		uint next;
+		uint baseAddress;
+		baseAddress = (uint)(*(int*)((byte*)source + 4u));
+		if(baseAddress==0u) {
+			*(int*)((byte*)source + 24u) = 1;
+			return null;
+		}
+		offset = (uint)(*(int*)((byte*)source + 84u));
+		next = (uint)(*(int*)((byte*)source + 88u));
+		if(offset!=0xFFFFFFFF&&next!=0xFFFFFFFF) {
+			*(int*)((byte*)source + 20u) = (int)(next-offset-5u);
+			return (void*)(offset+baseAddress+5u);
+		}
+		*(int*)((byte*)source + 24u) = 2;
+		return null;
 	}
 
 	public static unsafe uint ie(SavefileMemorySource* source) {
@@ -246,7 +430,47 @@ unsafe partial class Module {
 	public static unsafe void ik(SavefileMemorySource* source, void* buffer) {
 	}
 
+	/// <summary>
+	/// Fills the table at offset 36 with the offsets of the first 28 BLOCK tags (-1 for a tag that
+	/// is not found), then copies the script header from the start of block 1's variable space.
+	/// </summary>
+	public static unsafe void il(SavefileMemorySource* source) {
+		uint baseAddress = (uint)(*(int*)((byte*)source + 4u));
+		uint size = (uint)(*(int*)((byte*)source + 8u));
+		uint* table = (uint*)((byte*)source + 36u);
+		uint found = 0u;
+		for(uint i = 0u; i<28u; i++) {
+			table[i] = 0xFFFFFFFF;
+		}
+		fixed(byte* tag = Encoding.ASCII.GetBytes("BLOCK")) {
+			for(uint offset = 0u; offset+5u<=size&&found<28u; offset++) {
+				if(memcmp((void*)(baseAddress+offset), tag, 5u)==0) {
+					table[found++] = offset;
+				}
+			}
+		}
+		if(table[1]!=0xFFFFFFFF&&table[1]+17u<=size) {
+			*(ulong*)((byte*)source + 28u) = *(ulong*)(baseAddress+table[1]+9u);
+		}
+	}
+
 	public static unsafe void io(ScriptHeader* header) {
+	}
+
+	/// <summary>
+	/// A valid header is a jump (02 00), an int32 argument (01) holding the target, then 's'.
+	/// </summary>
+	public static unsafe int ip(ScriptHeader* header) {
+		byte* bytes = (byte*)header;
+		if(bytes[0]==2&&bytes[1]==0&&bytes[2]==1&&bytes[7]==0x73) {
+			return 1;
+		}
+		return 0;
+	}
+
+	public static unsafe int ip(ScriptHeader* header, uint process) {
+		ReadProcessMemory((void*)process, (void*)0xA49960u, header, 8u, null);
+		return ip(header);
 	}
 
 	/// <summary>

@@ -1,0 +1,119 @@
+using System.Drawing;
+using System.Text;
+using System.Windows.Forms;
+
+namespace sama {
+	/// <summary>
+	/// The main window: copies the blocks of a save file or of the running game and shows the
+	/// chosen one as hex.
+	/// </summary>
+	public unsafe class SAMAMainForm : Form {
+		readonly ComboBox blockList = new ComboBox { Location = new Point(272, 8), Width = 200, DropDownStyle = ComboBoxStyle.DropDownList };
+		readonly TextBox hexView = new TextBox { Location = new Point(8, 40), Size = new Size(624, 400), Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right, Multiline = true, ReadOnly = true, WordWrap = false, ScrollBars = ScrollBars.Both, Font = new Font(FontFamily.GenericMonospace, 9f) };
+		readonly Label statusLine = new Label { Dock = DockStyle.Bottom };
+		readonly string[] blocks = new string[7];
+
+		public SAMAMainForm() {
+			Button openButton = new Button { Text = "Open save file...", Location = new Point(8, 8), Width = 128 };
+			Button readButton = new Button { Text = "Read game", Location = new Point(144, 8), Width = 120 };
+			Text = "SAMA";
+			ClientSize = new Size(640, 472);
+			blockList.Items.AddRange(new object[] { "Script header", "Script variables", "Stats", "Player info", "Car generators", "Pickups", "Radar blips" });
+			blockList.SelectedIndex = 0;
+			blockList.SelectedIndexChanged += delegate { hexView.Text = blocks[blockList.SelectedIndex]; };
+			openButton.Click += delegate {
+				using(OpenFileDialog dialog = new OpenFileDialog { Filter = "Save files (GTASAsf*.b)|GTASAsf*.b" }) {
+					if(dialog.ShowDialog(this)==DialogResult.OK) {
+						OpenSave(dialog.FileName);
+					}
+				}
+			};
+			readButton.Click += delegate { ReadGame(); };
+			Controls.AddRange(new Control[] { openButton, readButton, blockList, hexView, statusLine });
+		}
+
+		public void OpenSave(string fileName) {
+			SavefileMemorySource source = new SavefileMemorySource();
+			SavefileMemorySource* s = &source;
+			ScriptHeader* header = (ScriptHeader*)((byte*)s + 28);
+			int result;
+			fixed(byte* name = Encoding.Default.GetBytes(fileName + "\0")) {
+				result = Module.ht(s, (sbyte*)name);
+			}
+			if(result<0) {
+				statusLine.Text = "Could not open " + fileName + ": step " + result + ", error " + *(int*)((byte*)s + 24);
+				return;
+			}
+			byte* block = Module.ir(header);
+			Keep(0, block, 8, s);
+			Module.io(header);
+			Keep(1, block = (byte*)Module.hv(s), Module.hw(s), s);
+			Module.hx(s, block);
+			Keep(2, block = (byte*)Module.hy(s), 1220, s);
+			Module.hz(s, block);
+			Keep(3, block = (byte*)Module.ia(s), Module.ib(s), s);
+			Module.ic(s, block);
+			Keep(4, block = (byte*)Module.id(s), Module.ie(s), s);
+			Module.ig(s, block);
+			Keep(5, block = (byte*)Module.ih(s), 19840, s);
+			Module.ii(s, block);
+			Keep(6, block = (byte*)Module.ij(s), 7000, s);
+			Module.ik(s, block);
+			Module.hu(s);
+			statusLine.Text = result==0 ? "Opened " + fileName : "Opened " + fileName + ", but its script header is not valid";
+		}
+
+		public void ReadGame() {
+			LoadedGameMemorySource source = new LoadedGameMemorySource();
+			LoadedGameMemorySource* g = &source;
+			ScriptHeader* header = (ScriptHeader*)((byte*)g + 28);
+			int result = Module.gy(g);
+			if(result==-1) {
+				statusLine.Text = "The game is not running";
+				return;
+			}
+			if(result==-2) {
+				statusLine.Text = "Could not open the game's process: error " + *(int*)((byte*)g + 24);
+				return;
+			}
+			byte* block = Module.ir(header);
+			Keep(0, block, 8, g);
+			Module.io(header);
+			Keep(1, block = (byte*)Module.hc(g), Module.hd(g), g);
+			Module.he(g, block);
+			Keep(2, block = (byte*)Module.hf(g), 1220, g);
+			Module.hg(g, block);
+			Keep(3, block = (byte*)Module.hh(g), Module.hi(g), g);
+			Module.hj(g, block);
+			Keep(4, block = (byte*)Module.hk(g), Module.hl(g), g);
+			Module.hm(g, block);
+			Keep(5, block = (byte*)Module.hn(g), 19840, g);
+			Module.ho(g, block);
+			Keep(6, block = (byte*)Module.hp(g), 7000, g);
+			Module.hq(g, block);
+			Module.gz(g);
+			statusLine.Text = result==0 ? "Read the game" : "Read the game, but its script header is not valid";
+		}
+
+		/// <summary>
+		/// Keeps a block as hex, 16 bytes a line after its offset, or the error at the source's offset
+		/// 24 when the block could not be had, and shows it when it is the chosen one.
+		/// </summary>
+		void Keep(int index, byte* block, uint size, void* source) {
+			StringBuilder text = new StringBuilder();
+			if(block==null) {
+				text.Append("Error " + *(int*)((byte*)source + 24));
+			}
+			for(uint i = 0; block!=null&&i<size; i++) {
+				if(i%16==0) {
+					text.Append(i==0 ? "" : "\r\n").Append(i.ToString("X8")).Append(' ');
+				}
+				text.Append(' ').Append(block[i].ToString("X2"));
+			}
+			blocks[index] = text.ToString();
+			if(index==blockList.SelectedIndex) {
+				hexView.Text = blocks[index];
+			}
+		}
+	}
+}
