@@ -16,7 +16,7 @@ unsafe partial class Module {
 		void* process;
 		// Ids and handles sit in 32-bit slots of the source, so this layout only holds in a 32-bit
 		// process.
-		uint processId = (uint)(*(int*)((byte*)source + 4u));
+		uint processId = *(uint*)((byte*)source + 4u);
 		if(processId==0u) {
 			return -1;
 		}
@@ -27,7 +27,7 @@ unsafe partial class Module {
 		if(process==null||(int)process==-1) {
 			*(int*)((byte*)source + 24u) = (int)GetLastError();
 		}
-		handle = (uint)(*(int*)((byte*)source + 8u));
+		handle = *(uint*)((byte*)source + 8u);
 		// Both null and -1 count as failure. The error code was already kept at offset 24.
 		if(handle==0u||handle==0xFFFFFFFF) {
 			return -2;
@@ -69,7 +69,7 @@ unsafe partial class Module {
 	/// offset 12 is the number of bytes actually read; hh and hk do the same with offsets 16 and 20.
 	/// </summary>
 	public static unsafe void* hc(LoadedGameMemorySource* source) {
-		uint size = (uint)(*(int*)((byte*)source + 31u));
+		uint size = *(uint*)((byte*)source + 31u);
 		void* buffer = malloc(size);
 		uint read = 0u;
 		ReadProcessMemory((void*)(*(int*)((byte*)source + 8u)), (void*)0xA49960u, buffer, size, &read);
@@ -83,7 +83,7 @@ unsafe partial class Module {
 	}
 
 	public static unsafe uint hd(LoadedGameMemorySource* source) {
-		return (uint)(*(int*)((byte*)source + 12u));
+		return *(uint*)((byte*)source + 12u);
 	}
 
 	/// <summary>
@@ -130,7 +130,7 @@ unsafe partial class Module {
 	}
 
 	public static unsafe uint hi(LoadedGameMemorySource* source) {
-		return (uint)(*(int*)((byte*)source + 16u));
+		return *(uint*)((byte*)source + 16u);
 	}
 
 	public static unsafe void hj(LoadedGameMemorySource* source, void* buffer) {
@@ -154,7 +154,7 @@ unsafe partial class Module {
 	}
 
 	public static unsafe uint hl(LoadedGameMemorySource* source) {
-		return (uint)(*(int*)((byte*)source + 20u));
+		return *(uint*)((byte*)source + 20u);
 	}
 
 	public static unsafe void hm(LoadedGameMemorySource* source, void* buffer) {
@@ -272,13 +272,13 @@ unsafe partial class Module {
 		uint offset;
 		uint baseAddress;
 		uint size;
-		baseAddress = (uint)(*(int*)((byte*)source + 4u));
+		baseAddress = *(uint*)((byte*)source + 4u);
 		if(baseAddress==0u) {
 			*(int*)((byte*)source + 24u) = 1;
 			return null;
 		}
-		offset = (uint)(*(int*)((byte*)source + 40u));
-		size = (uint)(*(int*)((byte*)source + 8u));
+		offset = *(uint*)((byte*)source + 40u);
+		size = *(uint*)((byte*)source + 8u);
 		if(offset!=0xFFFFFFFF&&offset+9u<=size&&offset+9u+*(uint*)(offset+baseAddress+5u)<=size) {
 			*(int*)((byte*)source + 12u) = *(int*)(offset+baseAddress+5u);
 			return (void*)(offset+baseAddress+9u);
@@ -288,7 +288,7 @@ unsafe partial class Module {
 	}
 
 	public static unsafe uint hw(SavefileMemorySource* source) {
-		return (uint)(*(int*)((byte*)source + 12u));
+		return *(uint*)((byte*)source + 12u);
 	}
 
 	/// <summary>
@@ -305,15 +305,15 @@ unsafe partial class Module {
 	public static unsafe void* hy(SavefileMemorySource* source) {
 		uint offset;
 		uint baseAddress;
-		baseAddress = (uint)(*(int*)((byte*)source + 4u));
+		baseAddress = *(uint*)((byte*)source + 4u);
 		if(baseAddress==0u) {
 			*(int*)((byte*)source + 24u) = 1;
 			return null;
 		}
-		offset = (uint)(*(int*)((byte*)source + 100u));
+		offset = *(uint*)((byte*)source + 100u);
 		// For example, an offset of 200 needs a file of at least 1425 bytes, and the result is
 		// base + 205.
-		if(offset!=0xFFFFFFFF&&offset+1225u<=(uint)(*(int*)((byte*)source + 8u))) {
+		if(offset!=0xFFFFFFFF&&offset+1225u<=*(uint*)((byte*)source + 8u)) {
 			return (void*)(offset+baseAddress+5u);
 		}
 		*(int*)((byte*)source + 24u) = 2;
@@ -333,13 +333,13 @@ unsafe partial class Module {
 		uint offset;
 		uint next;
 		uint baseAddress;
-		baseAddress = (uint)(*(int*)((byte*)source + 4u));
+		baseAddress = *(uint*)((byte*)source + 4u);
 		if(baseAddress==0u) {
 			*(int*)((byte*)source + 24u) = 1;
 			return null;
 		}
-		offset = (uint)(*(int*)((byte*)source + 96u));
-		next = (uint)(*(int*)((byte*)source + 100u));
+		offset = *(uint*)((byte*)source + 96u);
+		next = *(uint*)((byte*)source + 100u);
 		if(offset!=0xFFFFFFFF&&next!=0xFFFFFFFF) {
 			*(int*)((byte*)source + 16u) = (int)(next-offset-5u);
 			return (void*)(offset+baseAddress+5u);
@@ -349,7 +349,7 @@ unsafe partial class Module {
 	}
 
 	public static unsafe uint ib(SavefileMemorySource* source) {
-		return (uint)(*(int*)((byte*)source + 16u));
+		return *(uint*)((byte*)source + 16u);
 	}
 
 	public static unsafe void ic(SavefileMemorySource* source, void* buffer) {
@@ -363,13 +363,13 @@ unsafe partial class Module {
 		uint offset;
 		uint next;
 		uint baseAddress;
-		baseAddress = (uint)(*(int*)((byte*)source + 4u));
+		baseAddress = *(uint*)((byte*)source + 4u);
 		if(baseAddress==0u) {
 			*(int*)((byte*)source + 24u) = 1;
 			return null;
 		}
-		offset = (uint)(*(int*)((byte*)source + 84u));
-		next = (uint)(*(int*)((byte*)source + 88u));
+		offset = *(uint*)((byte*)source + 84u);
+		next = *(uint*)((byte*)source + 88u);
 		if(offset!=0xFFFFFFFF&&next!=0xFFFFFFFF) {
 			*(int*)((byte*)source + 20u) = (int)(next-offset-5u);
 			return (void*)(offset+baseAddress+5u);
@@ -379,7 +379,7 @@ unsafe partial class Module {
 	}
 
 	public static unsafe uint ie(SavefileMemorySource* source) {
-		return (uint)(*(int*)((byte*)source + 20u));
+		return *(uint*)((byte*)source + 20u);
 	}
 
 	public static unsafe void ig(SavefileMemorySource* source, void* buffer) {
@@ -392,13 +392,13 @@ unsafe partial class Module {
 	public static unsafe void* ih(SavefileMemorySource* source) {
 		uint offset;
 		uint baseAddress;
-		baseAddress = (uint)(*(int*)((byte*)source + 4u));
+		baseAddress = *(uint*)((byte*)source + 4u);
 		if(baseAddress==0u) {
 			*(int*)((byte*)source + 24u) = 1;
 			return null;
 		}
-		offset = (uint)(*(int*)((byte*)source + 60u));
-		if(offset!=0xFFFFFFFF&&offset+19845u<=(uint)(*(int*)((byte*)source + 8u))) {
+		offset = *(uint*)((byte*)source + 60u);
+		if(offset!=0xFFFFFFFF&&offset+19845u<=*(uint*)((byte*)source + 8u)) {
 			return (void*)(offset+baseAddress+5u);
 		}
 		*(int*)((byte*)source + 24u) = 2;
@@ -414,13 +414,13 @@ unsafe partial class Module {
 	public static unsafe void* ij(SavefileMemorySource* source) {
 		uint offset;
 		uint baseAddress;
-		baseAddress = (uint)(*(int*)((byte*)source + 4u));
+		baseAddress = *(uint*)((byte*)source + 4u);
 		if(baseAddress==0u) {
 			*(int*)((byte*)source + 24u) = 1;
 			return null;
 		}
-		offset = (uint)(*(int*)((byte*)source + 72u));
-		if(offset!=0xFFFFFFFF&&offset+7005u<=(uint)(*(int*)((byte*)source + 8u))) {
+		offset = *(uint*)((byte*)source + 72u);
+		if(offset!=0xFFFFFFFF&&offset+7005u<=*(uint*)((byte*)source + 8u)) {
 			return (void*)(offset+baseAddress+5u);
 		}
 		*(int*)((byte*)source + 24u) = 2;
@@ -435,8 +435,8 @@ unsafe partial class Module {
 	/// is not found), then copies the script header from the start of block 1's variable space.
 	/// </summary>
 	public static unsafe void il(SavefileMemorySource* source) {
-		uint baseAddress = (uint)(*(int*)((byte*)source + 4u));
-		uint size = (uint)(*(int*)((byte*)source + 8u));
+		uint baseAddress = *(uint*)((byte*)source + 4u);
+		uint size = *(uint*)((byte*)source + 8u);
 		uint* table = (uint*)((byte*)source + 36u);
 		uint found = 0u;
 		for(uint i = 0u; i<28u; i++) {
