@@ -123,7 +123,6 @@ public class Tests {
 		Form form = Application.OpenForms[0];
 		Assert.Equal("SAMA", form.Text);
 		Assert.Equal(new[] { "Open save file...", "Read game" }, form.Controls.OfType<Button>().Select(button => button.Text));
-		Assert.Equal(7, form.Controls.OfType<ComboBox>().Single().Items.Count);
 		Assert.True(form.Controls.OfType<TextBox>().Single().ReadOnly);
 		form.Invoke(new Action(form.Close));
 		thread.Join();

@@ -9,7 +9,7 @@ namespace sama {
 	/// </summary>
 	public unsafe class SAMAMainForm : Form {
 		readonly ComboBox blockList = new ComboBox { Location = new Point(272, 8), Width = 200, DropDownStyle = ComboBoxStyle.DropDownList };
-		readonly TextBox hexView = new TextBox { Location = new Point(8, 40), Size = new Size(624, 400), Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right, Multiline = true, ReadOnly = true, WordWrap = false, ScrollBars = ScrollBars.Both, Font = new Font(FontFamily.GenericMonospace, 9f) };
+		readonly TextBox hexView = new TextBox { Location = new Point(8, 40), Size = new Size(624, 400), Multiline = true, ReadOnly = true, WordWrap = false, ScrollBars = ScrollBars.Both, Font = new Font(FontFamily.GenericMonospace, 9f) };
 		readonly Label statusLine = new Label { Dock = DockStyle.Bottom };
 		readonly string[] blocks = new string[7];
 
@@ -60,7 +60,7 @@ namespace sama {
 			Keep(6, block = (byte*)Module.ij(s), 7000, s);
 			Module.ik(s, block);
 			Module.hu(s);
-			statusLine.Text = result==0 ? "Opened " + fileName : "Opened " + fileName + ", but its script header is not valid";
+			statusLine.Text = "Opened " + fileName + (result==0 ? "" : ", but its script header is not valid");
 		}
 
 		public void ReadGame() {
@@ -92,12 +92,12 @@ namespace sama {
 			Keep(6, block = (byte*)Module.hp(g), 7000, g);
 			Module.hq(g, block);
 			Module.gz(g);
-			statusLine.Text = result==0 ? "Read the game" : "Read the game, but its script header is not valid";
+			statusLine.Text = "Read the game" + (result==0 ? "" : ", but its script header is not valid");
 		}
 
 		/// <summary>
-		/// Keeps a block as hex, 16 bytes a line after its offset, or the error at the source's offset
-		/// 24 when the block could not be had, and shows it when it is the chosen one.
+		/// Keeps a block as hex, or the source's error when it could not be had, and shows it when it
+		/// is the chosen one.
 		/// </summary>
 		void Keep(int index, byte* block, uint size, void* source) {
 			StringBuilder text = new StringBuilder();
