@@ -7,11 +7,11 @@ using System.Threading;
 unsafe partial class Module {
 	/// <summary>
 	/// Opens the game process for reading. Returns -1 when there is no process id and -2 when the
-	/// process cannot be opened. Otherwise it returns 1 when ip returns 0, and 0 in every other
-	/// case.
+	/// process cannot be opened. Otherwise it returns 1 when CheckScriptHeader returns 0, and 0 in
+	/// every other case.
 	/// </summary>
-	public static unsafe int gy(LoadedGameMemorySource* source) {
-		ha(source);
+	public static unsafe int Open(LoadedGameMemorySource* source) {
+		FindProcess(source);
 		uint handle;
 		void* process;
 		// Ids and handles sit in 32-bit slots of the source, so this layout only holds in a 32-bit
@@ -32,21 +32,21 @@ unsafe partial class Module {
 		if(handle==0u||handle==0xFFFFFFFF) {
 			return -2;
 		}
-		if(ip((ScriptHeader*)((byte*)source + 28u), handle)==0) {
+		if(CheckScriptHeader((ScriptHeader*)((byte*)source + 28u), handle)==0) {
 			return 1;
 		}else {
 			return 0;
 		}
 	}
 
-	public static unsafe void gz(LoadedGameMemorySource* source) {
+	public static unsafe void Close(LoadedGameMemorySource* source) {
 		CloseHandle((void*)(*(int*)((byte*)source + 8u)));
 	}
 
 	/// <summary>
 	/// Stores the id of the process whose exe file is gta_sa.exe at offset 4, or 0 when there is none.
 	/// </summary>
-	public static unsafe void ha(LoadedGameMemorySource* source) {
+	public static unsafe void FindProcess(LoadedGameMemorySource* source) {
 		tagPROCESSENTRY32 entry;
 		void* snapshot;
 		*(int*)((byte*)source + 4u) = 0;
@@ -66,9 +66,10 @@ unsafe partial class Module {
 
 	/// <summary>
 	/// Reads the global variable space, whose size is the script header's jump target. The count at
-	/// offset 12 is the number of bytes actually read; hh and hk do the same with offsets 16 and 20.
+	/// offset 12 is the number of bytes actually read; GetPlayerInfo and GetCarGenerators do the
+	/// same with offsets 16 and 20.
 	/// </summary>
-	public static unsafe void* hc(LoadedGameMemorySource* source) {
+	public static unsafe void* GetScriptVariables(LoadedGameMemorySource* source) {
 		uint size = *(uint*)((byte*)source + 31u);
 		void* buffer = malloc(size);
 		uint read = 0u;
@@ -82,14 +83,15 @@ unsafe partial class Module {
 		return buffer;
 	}
 
-	public static unsafe uint hd(LoadedGameMemorySource* source) {
+	public static unsafe uint GetScriptVariablesSize(LoadedGameMemorySource* source) {
 		return *(uint*)((byte*)source + 12u);
 	}
 
 	/// <summary>
-	/// Frees the buffer and clears its count. hg, ho and hq free without touching the source.
+	/// Frees the buffer and clears its count. ReleaseStats, ReleasePickups and ReleaseRadarBlips
+	/// free without touching the source.
 	/// </summary>
-	public static unsafe void he(LoadedGameMemorySource* source, void* buffer) {
+	public static unsafe void ReleaseScriptVariables(LoadedGameMemorySource* source, void* buffer) {
 		if(buffer!=null) {
 			free(buffer);
 			*(int*)((byte*)source + 12u) = 0;
@@ -99,7 +101,7 @@ unsafe partial class Module {
 	/// <summary>
 	/// Reads the 82 float stats and then the 223 int stats into one buffer, in the save's order.
 	/// </summary>
-	public static unsafe void* hf(LoadedGameMemorySource* source) {
+	public static unsafe void* GetStats(LoadedGameMemorySource* source) {
 		void* process = (void*)(*(int*)((byte*)source + 8u));
 		byte* buffer = (byte*)malloc(1220u);
 		if(ReadProcessMemory(process, (void*)0xB79380u, buffer, 328u, null)==0||ReadProcessMemory(process, (void*)0xB79000u, buffer + 328, 892u, null)==0) {
@@ -110,13 +112,13 @@ unsafe partial class Module {
 		return buffer;
 	}
 
-	public static unsafe void hg(LoadedGameMemorySource* source, void* buffer) {
+	public static unsafe void ReleaseStats(LoadedGameMemorySource* source, void* buffer) {
 		if(buffer!=null) {
 			free(buffer);
 		}
 	}
 
-	public static unsafe void* hh(LoadedGameMemorySource* source) {
+	public static unsafe void* GetPlayerInfo(LoadedGameMemorySource* source) {
 		void* buffer = malloc(400u);
 		uint read = 0u;
 		ReadProcessMemory((void*)(*(int*)((byte*)source + 8u)), (void*)0xB7CD98u, buffer, 400u, &read);
@@ -129,18 +131,18 @@ unsafe partial class Module {
 		return buffer;
 	}
 
-	public static unsafe uint hi(LoadedGameMemorySource* source) {
+	public static unsafe uint GetPlayerInfoSize(LoadedGameMemorySource* source) {
 		return *(uint*)((byte*)source + 16u);
 	}
 
-	public static unsafe void hj(LoadedGameMemorySource* source, void* buffer) {
+	public static unsafe void ReleasePlayerInfo(LoadedGameMemorySource* source, void* buffer) {
 		if(buffer!=null) {
 			free(buffer);
 			*(int*)((byte*)source + 16u) = 0;
 		}
 	}
 
-	public static unsafe void* hk(LoadedGameMemorySource* source) {
+	public static unsafe void* GetCarGenerators(LoadedGameMemorySource* source) {
 		void* buffer = malloc(16000u);
 		uint read = 0u;
 		ReadProcessMemory((void*)(*(int*)((byte*)source + 8u)), (void*)0xC27AD0u, buffer, 16000u, &read);
@@ -153,18 +155,18 @@ unsafe partial class Module {
 		return buffer;
 	}
 
-	public static unsafe uint hl(LoadedGameMemorySource* source) {
+	public static unsafe uint GetCarGeneratorsSize(LoadedGameMemorySource* source) {
 		return *(uint*)((byte*)source + 20u);
 	}
 
-	public static unsafe void hm(LoadedGameMemorySource* source, void* buffer) {
+	public static unsafe void ReleaseCarGenerators(LoadedGameMemorySource* source, void* buffer) {
 		if(buffer!=null) {
 			free(buffer);
 			*(int*)((byte*)source + 20u) = 0;
 		}
 	}
 
-	public static unsafe void* hn(LoadedGameMemorySource* source) {
+	public static unsafe void* GetPickups(LoadedGameMemorySource* source) {
 		void* buffer = malloc(19840u);
 		if(ReadProcessMemory((void*)(*(int*)((byte*)source + 8u)), (void*)0x9788C0u, buffer, 19840u, null)==0) {
 			*(int*)((byte*)source + 24u) = (int)GetLastError();
@@ -174,13 +176,13 @@ unsafe partial class Module {
 		return buffer;
 	}
 
-	public static unsafe void ho(LoadedGameMemorySource* source, void* buffer) {
+	public static unsafe void ReleasePickups(LoadedGameMemorySource* source, void* buffer) {
 		if(buffer!=null) {
 			free(buffer);
 		}
 	}
 
-	public static unsafe void* hp(LoadedGameMemorySource* source) {
+	public static unsafe void* GetRadarBlips(LoadedGameMemorySource* source) {
 		void* buffer = malloc(7000u);
 		if(ReadProcessMemory((void*)(*(int*)((byte*)source + 8u)), (void*)0xBA86F0u, buffer, 7000u, null)==0) {
 			*(int*)((byte*)source + 24u) = (int)GetLastError();
@@ -190,7 +192,7 @@ unsafe partial class Module {
 		return buffer;
 	}
 
-	public static unsafe void hq(LoadedGameMemorySource* source, void* buffer) {
+	public static unsafe void ReleaseRadarBlips(LoadedGameMemorySource* source, void* buffer) {
 		if(buffer!=null) {
 			free(buffer);
 		}
@@ -215,7 +217,7 @@ unsafe partial class Module {
 	/// Maps the save file read-only. Returns -1 to -4 for a failed open, size, mapping or view
 	/// step, with the error code kept at offset 24.
 	/// </summary>
-	public static unsafe int ht(SavefileMemorySource* source, sbyte* fileName) {
+	public static unsafe int Open(SavefileMemorySource* source, sbyte* fileName) {
 		void* file;
 		void* mapping;
 		void* view;
@@ -251,24 +253,24 @@ unsafe partial class Module {
 			return -4;
 		}
 		CloseHandle(mapping);
-		il(source);
-		if(ip((ScriptHeader*)((byte*)source + 28u))==0) {
+		FindBlocks(source);
+		if(CheckScriptHeader((ScriptHeader*)((byte*)source + 28u))==0) {
 			return 1;
 		}else {
 			return 0;
 		}
 	}
 
-	public static unsafe void hu(SavefileMemorySource* source) {
+	public static unsafe void Close(SavefileMemorySource* source) {
 		UnmapViewOfFile((void*)(*(int*)((byte*)source + 4u)));
 		*(int*)((byte*)source + 4u) = 0;
 	}
 
 	/// <summary>
 	/// Block 1 holds a dword count and then the global variable space; the count goes to offset 12.
-	/// Errors as in hy.
+	/// Errors as in GetStats.
 	/// </summary>
-	public static unsafe void* hv(SavefileMemorySource* source) {
+	public static unsafe void* GetScriptVariables(SavefileMemorySource* source) {
 		uint offset;
 		uint baseAddress;
 		uint size;
@@ -287,14 +289,14 @@ unsafe partial class Module {
 		return null;
 	}
 
-	public static unsafe uint hw(SavefileMemorySource* source) {
+	public static unsafe uint GetScriptVariablesSize(SavefileMemorySource* source) {
 		return *(uint*)((byte*)source + 12u);
 	}
 
 	/// <summary>
 	/// Nothing is allocated for save file blocks, so release only clears the field.
 	/// </summary>
-	public static unsafe void hx(SavefileMemorySource* source, void* buffer) {
+	public static unsafe void ReleaseScriptVariables(SavefileMemorySource* source, void* buffer) {
 		*(int*)((byte*)source + 12u) = 0;
 	}
 
@@ -302,7 +304,7 @@ unsafe partial class Module {
 	/// Error 1 means there is no view. Error 2 means the stored offset is -1 (block not found) or
 	/// the block runs past the file size.
 	/// </summary>
-	public static unsafe void* hy(SavefileMemorySource* source) {
+	public static unsafe void* GetStats(SavefileMemorySource* source) {
 		uint offset;
 		uint baseAddress;
 		baseAddress = *(uint*)((byte*)source + 4u);
@@ -321,15 +323,15 @@ unsafe partial class Module {
 	}
 
 	/// <summary>
-	/// Left empty because hy returns a pointer into the mapped view, which must not be freed.
+	/// Left empty because GetStats returns a pointer into the mapped view, which must not be freed.
 	/// </summary>
-	public static unsafe void hz(SavefileMemorySource* source, void* buffer) {
+	public static unsafe void ReleaseStats(SavefileMemorySource* source, void* buffer) {
 	}
 
 	/// <summary>
-	/// Block 15 runs up to the next tag; its length goes to offset 16. Errors as in hy.
+	/// Block 15 runs up to the next tag; its length goes to offset 16. Errors as in GetStats.
 	/// </summary>
-	public static unsafe void* ia(SavefileMemorySource* source) {
+	public static unsafe void* GetPlayerInfo(SavefileMemorySource* source) {
 		uint offset;
 		uint next;
 		uint baseAddress;
@@ -348,18 +350,18 @@ unsafe partial class Module {
 		return null;
 	}
 
-	public static unsafe uint ib(SavefileMemorySource* source) {
+	public static unsafe uint GetPlayerInfoSize(SavefileMemorySource* source) {
 		return *(uint*)((byte*)source + 16u);
 	}
 
-	public static unsafe void ic(SavefileMemorySource* source, void* buffer) {
+	public static unsafe void ReleasePlayerInfo(SavefileMemorySource* source, void* buffer) {
 		*(int*)((byte*)source + 16u) = 0;
 	}
 
 	/// <summary>
-	/// Block 12 runs up to the next tag; its length goes to offset 20. Errors as in hy.
+	/// Block 12 runs up to the next tag; its length goes to offset 20. Errors as in GetStats.
 	/// </summary>
-	public static unsafe void* id(SavefileMemorySource* source) {
+	public static unsafe void* GetCarGenerators(SavefileMemorySource* source) {
 		uint offset;
 		uint next;
 		uint baseAddress;
@@ -378,18 +380,18 @@ unsafe partial class Module {
 		return null;
 	}
 
-	public static unsafe uint ie(SavefileMemorySource* source) {
+	public static unsafe uint GetCarGeneratorsSize(SavefileMemorySource* source) {
 		return *(uint*)((byte*)source + 20u);
 	}
 
-	public static unsafe void ig(SavefileMemorySource* source, void* buffer) {
+	public static unsafe void ReleaseCarGenerators(SavefileMemorySource* source, void* buffer) {
 		*(int*)((byte*)source + 20u) = 0;
 	}
 
 	/// <summary>
-	/// Same rule as hy, using the offset at 60 and a block of 19845 bytes.
+	/// Same rule as GetStats, using the offset at 60 and a block of 19845 bytes.
 	/// </summary>
-	public static unsafe void* ih(SavefileMemorySource* source) {
+	public static unsafe void* GetPickups(SavefileMemorySource* source) {
 		uint offset;
 		uint baseAddress;
 		baseAddress = *(uint*)((byte*)source + 4u);
@@ -405,13 +407,13 @@ unsafe partial class Module {
 		return null;
 	}
 
-	public static unsafe void ii(SavefileMemorySource* source, void* buffer) {
+	public static unsafe void ReleasePickups(SavefileMemorySource* source, void* buffer) {
 	}
 
 	/// <summary>
-	/// Same rule as hy, using the offset at 72 and a block of 7005 bytes.
+	/// Same rule as GetStats, using the offset at 72 and a block of 7005 bytes.
 	/// </summary>
-	public static unsafe void* ij(SavefileMemorySource* source) {
+	public static unsafe void* GetRadarBlips(SavefileMemorySource* source) {
 		uint offset;
 		uint baseAddress;
 		baseAddress = *(uint*)((byte*)source + 4u);
@@ -427,14 +429,14 @@ unsafe partial class Module {
 		return null;
 	}
 
-	public static unsafe void ik(SavefileMemorySource* source, void* buffer) {
+	public static unsafe void ReleaseRadarBlips(SavefileMemorySource* source, void* buffer) {
 	}
 
 	/// <summary>
 	/// Fills the table at offset 36 with the offsets of the first 28 BLOCK tags (-1 for a tag that
 	/// is not found), then copies the script header from the start of block 1's variable space.
 	/// </summary>
-	public static unsafe void il(SavefileMemorySource* source) {
+	public static unsafe void FindBlocks(SavefileMemorySource* source) {
 		uint baseAddress = *(uint*)((byte*)source + 4u);
 		uint size = *(uint*)((byte*)source + 8u);
 		uint* table = (uint*)((byte*)source + 36u);
@@ -454,13 +456,13 @@ unsafe partial class Module {
 		}
 	}
 
-	public static unsafe void io(ScriptHeader* header) {
+	public static unsafe void ReleaseScriptHeader(ScriptHeader* header) {
 	}
 
 	/// <summary>
 	/// A valid header is a jump (02 00), an int32 argument (01) holding the target, then 's'.
 	/// </summary>
-	public static unsafe int ip(ScriptHeader* header) {
+	public static unsafe int CheckScriptHeader(ScriptHeader* header) {
 		byte* bytes = (byte*)header;
 		if(bytes[0]==2&&bytes[1]==0&&bytes[2]==1&&bytes[7]==0x73) {
 			return 1;
@@ -468,15 +470,15 @@ unsafe partial class Module {
 		return 0;
 	}
 
-	public static unsafe int ip(ScriptHeader* header, uint process) {
+	public static unsafe int CheckScriptHeader(ScriptHeader* header, uint process) {
 		ReadProcessMemory((void*)process, (void*)0xA49960u, header, 8u, null);
-		return ip(header);
+		return CheckScriptHeader(header);
 	}
 
 	/// <summary>
 	/// Returns the header's own bytes, not a copy.
 	/// </summary>
-	public static unsafe byte* ir(ScriptHeader* header) {
+	public static unsafe byte* GetScriptHeader(ScriptHeader* header) {
 		return (byte*)header;
 	}
 }

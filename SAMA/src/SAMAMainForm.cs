@@ -38,28 +38,28 @@ namespace sama {
 			ScriptHeader* header = (ScriptHeader*)((byte*)s + 28);
 			int result;
 			fixed(byte* name = Encoding.Default.GetBytes(fileName + "\0")) {
-				result = Module.ht(s, (sbyte*)name);
+				result = Module.Open(s, (sbyte*)name);
 			}
 			if(result<0) {
 				statusLine.Text = "Could not open " + fileName + ": step " + result + ", error " + *(int*)((byte*)s + 24);
 				return;
 			}
-			byte* block = Module.ir(header);
+			byte* block = Module.GetScriptHeader(header);
 			Keep(0, block, 8, s);
-			Module.io(header);
-			Keep(1, block = (byte*)Module.hv(s), Module.hw(s), s);
-			Module.hx(s, block);
-			Keep(2, block = (byte*)Module.hy(s), 1220, s);
-			Module.hz(s, block);
-			Keep(3, block = (byte*)Module.ia(s), Module.ib(s), s);
-			Module.ic(s, block);
-			Keep(4, block = (byte*)Module.id(s), Module.ie(s), s);
-			Module.ig(s, block);
-			Keep(5, block = (byte*)Module.ih(s), 19840, s);
-			Module.ii(s, block);
-			Keep(6, block = (byte*)Module.ij(s), 7000, s);
-			Module.ik(s, block);
-			Module.hu(s);
+			Module.ReleaseScriptHeader(header);
+			Keep(1, block = (byte*)Module.GetScriptVariables(s), Module.GetScriptVariablesSize(s), s);
+			Module.ReleaseScriptVariables(s, block);
+			Keep(2, block = (byte*)Module.GetStats(s), 1220, s);
+			Module.ReleaseStats(s, block);
+			Keep(3, block = (byte*)Module.GetPlayerInfo(s), Module.GetPlayerInfoSize(s), s);
+			Module.ReleasePlayerInfo(s, block);
+			Keep(4, block = (byte*)Module.GetCarGenerators(s), Module.GetCarGeneratorsSize(s), s);
+			Module.ReleaseCarGenerators(s, block);
+			Keep(5, block = (byte*)Module.GetPickups(s), 19840, s);
+			Module.ReleasePickups(s, block);
+			Keep(6, block = (byte*)Module.GetRadarBlips(s), 7000, s);
+			Module.ReleaseRadarBlips(s, block);
+			Module.Close(s);
 			statusLine.Text = "Opened " + fileName + (result==0 ? "" : ", but its script header is not valid");
 		}
 
@@ -67,7 +67,7 @@ namespace sama {
 			LoadedGameMemorySource source = new LoadedGameMemorySource();
 			LoadedGameMemorySource* g = &source;
 			ScriptHeader* header = (ScriptHeader*)((byte*)g + 28);
-			int result = Module.gy(g);
+			int result = Module.Open(g);
 			if(result==-1) {
 				statusLine.Text = "The game is not running";
 				return;
@@ -76,22 +76,22 @@ namespace sama {
 				statusLine.Text = "Could not open the game's process: error " + *(int*)((byte*)g + 24);
 				return;
 			}
-			byte* block = Module.ir(header);
+			byte* block = Module.GetScriptHeader(header);
 			Keep(0, block, 8, g);
-			Module.io(header);
-			Keep(1, block = (byte*)Module.hc(g), Module.hd(g), g);
-			Module.he(g, block);
-			Keep(2, block = (byte*)Module.hf(g), 1220, g);
-			Module.hg(g, block);
-			Keep(3, block = (byte*)Module.hh(g), Module.hi(g), g);
-			Module.hj(g, block);
-			Keep(4, block = (byte*)Module.hk(g), Module.hl(g), g);
-			Module.hm(g, block);
-			Keep(5, block = (byte*)Module.hn(g), 19840, g);
-			Module.ho(g, block);
-			Keep(6, block = (byte*)Module.hp(g), 7000, g);
-			Module.hq(g, block);
-			Module.gz(g);
+			Module.ReleaseScriptHeader(header);
+			Keep(1, block = (byte*)Module.GetScriptVariables(g), Module.GetScriptVariablesSize(g), g);
+			Module.ReleaseScriptVariables(g, block);
+			Keep(2, block = (byte*)Module.GetStats(g), 1220, g);
+			Module.ReleaseStats(g, block);
+			Keep(3, block = (byte*)Module.GetPlayerInfo(g), Module.GetPlayerInfoSize(g), g);
+			Module.ReleasePlayerInfo(g, block);
+			Keep(4, block = (byte*)Module.GetCarGenerators(g), Module.GetCarGeneratorsSize(g), g);
+			Module.ReleaseCarGenerators(g, block);
+			Keep(5, block = (byte*)Module.GetPickups(g), 19840, g);
+			Module.ReleasePickups(g, block);
+			Keep(6, block = (byte*)Module.GetRadarBlips(g), 7000, g);
+			Module.ReleaseRadarBlips(g, block);
+			Module.Close(g);
 			statusLine.Text = "Read the game" + (result==0 ? "" : ", but its script header is not valid");
 		}
 
