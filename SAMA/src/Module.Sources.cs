@@ -52,7 +52,7 @@ unsafe partial class Module {
 		*(int*)((byte*)source + 4u) = 0;
 		// 2 is TH32CS_SNAPPROCESS. The entry's size field is its first dword.
 		snapshot = CreateToolhelp32Snapshot(2u, 0u);
-		*(int*)(&entry) = 296;
+		*(int*)&entry = sizeof(tagPROCESSENTRY32);
 		fixed(byte* exeName = Encoding.ASCII.GetBytes("gta_sa.exe\0")) {
 			for(int more = Process32First(snapshot, &entry); more!=0; more = Process32Next(snapshot, &entry)) {
 				if(_mbsicmp((byte*)&entry + 36u, exeName)==0) {
